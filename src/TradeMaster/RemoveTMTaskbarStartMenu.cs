@@ -1,0 +1,93 @@
+/*
+ * Unpins the SPATradeMaster executable from the Start Menu and taskbar by invoking the matching
+ * shell verbs on its file through Shell32. It then deletes the Contoso Labs folder under the
+ * common Start Menu programs, along with everything in it. The executable path is built as in the
+ * other TM steps, from the parent of the given path.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using System.ServiceProcess;
+
+namespace BCTMUninstaller.TradeMaster
+{
+    public class RemoveTMTaskbarStartMenu
+    {
+        public static string Execute(string TMLocation)
+        {
+            string msg = string.Empty;
+
+            msg += "Removing TM from Taskbar and Start Menu...\r\n";
+
+            TMLocation = Directory.GetParent(TMLocation).ToString();
+            TMLocation = Path.Combine(TMLocation, "SPATradeMaster\\SPATradeMaster.exe");
+
+            try
+            {
+                Shell32.Shell shell = new Shell32.Shell();
+
+                string path = System.IO.Path.GetDirectoryName(TMLocation);
+                string fileName = System.IO.Path.GetFileName(TMLocation);
+
+                Shell32.Folder folder = shell.NameSpace(path);
+                // Returning here also skips the common Start Menu deletion below.
+                if(folder == null)
+                {
+                    msg += "Cant unpin Trademaster\r\n";
+                    return msg;
+                }
+                // ParseName gives null when the executable is missing, so Verbs() then throws and
+                // the catch logs the failure; the Start Menu deletion still runs afterwards.
+                Shell32.FolderItem folderItem = folder.ParseName(fileName);
+                Shell32.FolderItemVerbs verbs = folderItem.Verbs();
+
+                foreach(Shell32.FolderItemVerb verb in verbs)
+                {
+                    // Verb names are compared after dropping the & accelerator markers and
+                    // lowercasing, so "Unpin from tas&kbar" becomes "unpin from taskbar"; only
+                    // these two display texts trigger an unpin.
+                    string verbName = verb.Name.Replace("&", string.Empty).ToLower();
+
+                    if(verbName.Equals("unpin from start menu"))
+                    {
+                        msg += " - Unpinned SPATradeMaster.exe from the Start Menu\r\n";
+                        verb.DoIt();
+                    }
+
+
+                    if(verbName.Equals("unpin from taskbar"))
+                    {
+                        msg += " - Unpinned SPATradeMaster.exe from the Taskbar\r\n";
+                        verb.DoIt();
+                    }
+                }
+                shell = null;
+            }
+            catch(Exception ex)
+            {
+                msg += " - Failed to Unpin SPATradeMaster.exe. Exception: " + ex.ToString() + "\r\n";
+            }
+
+
+
+            //common start menu
+            string _startMenu_Dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu);
+            string _bcStartMenuDir = Path.Combine(_startMenu_Dir, @"Programs\Contoso Labs");
+            if(Directory.Exists(_bcStartMenuDir))
+            {
+                try
+                {
+                    msg += "Deleting shortcut in Common StartUp\r\n";
+                    Directory.Delete(_bcStartMenuDir, true);
+                }
+                catch(Exception ex)
+                {
+                    msg += " - Failed to delete " + _bcStartMenuDir + ". Exception: " + ex.ToString() + "\r\n";
+                }
+            }
+
+            msg += "Removing TM from Taskbar and Start Menu Completed.\r\n";
+            return msg;
+        }
+    }
+}
