@@ -17,14 +17,21 @@ namespace BCTMUninstaller.TradeMaster
     {
         public static string Execute(string InstallPath)
         {
-            string msg = string.Empty;
-
             // Example: C:\Apps\Vendor\Charts gives ParentInstallPath C:\Apps\Vendor and
             // InstallPath C:\Apps\Vendor\SPATradeMaster. Directory.GetParent throws on an empty
             // path, and that exception reaches the caller.
             InstallPath = Directory.GetParent(InstallPath).ToString();
-            string ParentInstallPath = InstallPath;
-            InstallPath = Path.Combine(InstallPath, "SPATradeMaster");
+            return RemoveInstallFolder(Path.Combine(InstallPath, "SPATradeMaster"), "TM");
+        }
+
+        /// <summary>
+        /// Removes the given installation folder and then its parent, as described above; the
+        /// BeyondCharts folders step uses it for the BeyondCharts folder itself.
+        /// </summary>
+        internal static string RemoveInstallFolder(string InstallPath, string Product)
+        {
+            string msg = string.Empty;
+            string ParentInstallPath = Directory.GetParent(InstallPath).ToString();
 
             string _ocxPath = Path.Combine(InstallPath, "StockChartX.ocx");
 
@@ -58,7 +65,7 @@ namespace BCTMUninstaller.TradeMaster
                 //tm folder
                 if(Directory.Exists(InstallPath))
                 {
-                    msg += "Removing TM Installation Folder at " + InstallPath + "\r\n";
+                    msg += "Removing " + Product + " Installation Folder at " + InstallPath + "\r\n";
 
                     DirectoryInfo di1 = new DirectoryInfo(InstallPath);
                     // Top-level files are deleted first, each in its own try, so one failure is

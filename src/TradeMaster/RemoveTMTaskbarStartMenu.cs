@@ -15,12 +15,20 @@ namespace BCTMUninstaller.TradeMaster
     {
         public static string Execute(string TMLocation)
         {
-            string msg = string.Empty;
-
-            msg += "Removing TM from Taskbar and Start Menu...\r\n";
-
             TMLocation = Directory.GetParent(TMLocation).ToString();
             TMLocation = Path.Combine(TMLocation, "SPATradeMaster\\SPATradeMaster.exe");
+            return Unpin(TMLocation, "TM", "Trademaster", "SPATradeMaster.exe");
+        }
+
+        /// <summary>
+        /// Unpins the executable at TMLocation and deletes the common Start Menu folder, as
+        /// described above; the BeyondCharts taskbar step uses it for BeyondCharts.exe.
+        /// </summary>
+        internal static string Unpin(string TMLocation, string Product, string AppName, string ExeName)
+        {
+            string msg = string.Empty;
+
+            msg += "Removing " + Product + " from Taskbar and Start Menu...\r\n";
 
             try
             {
@@ -33,7 +41,7 @@ namespace BCTMUninstaller.TradeMaster
                 // Returning here also skips the common Start Menu deletion below.
                 if(folder == null)
                 {
-                    msg += "Cant unpin Trademaster\r\n";
+                    msg += "Cant unpin " + AppName + "\r\n";
                     return msg;
                 }
                 // ParseName gives null when the executable is missing, so Verbs() then throws and
@@ -50,14 +58,14 @@ namespace BCTMUninstaller.TradeMaster
 
                     if(verbName.Equals("unpin from start menu"))
                     {
-                        msg += " - Unpinned SPATradeMaster.exe from the Start Menu\r\n";
+                        msg += " - Unpinned " + ExeName + " from the Start Menu\r\n";
                         verb.DoIt();
                     }
 
 
                     if(verbName.Equals("unpin from taskbar"))
                     {
-                        msg += " - Unpinned SPATradeMaster.exe from the Taskbar\r\n";
+                        msg += " - Unpinned " + ExeName + " from the Taskbar\r\n";
                         verb.DoIt();
                     }
                 }
@@ -65,7 +73,7 @@ namespace BCTMUninstaller.TradeMaster
             }
             catch(Exception ex)
             {
-                msg += " - Failed to Unpin SPATradeMaster.exe. Exception: " + ex.ToString() + "\r\n";
+                msg += " - Failed to Unpin " + ExeName + ". Exception: " + ex.ToString() + "\r\n";
             }
 
 
@@ -86,7 +94,7 @@ namespace BCTMUninstaller.TradeMaster
                 }
             }
 
-            msg += "Removing TM from Taskbar and Start Menu Completed.\r\n";
+            msg += "Removing " + Product + " from Taskbar and Start Menu Completed.\r\n";
             return msg;
         }
     }
