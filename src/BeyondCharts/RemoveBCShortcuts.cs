@@ -51,7 +51,7 @@ namespace BCTMUninstaller.BeyondCharts
                         IWshShortcut link = (IWshShortcut)shell.CreateShortcut(fi.FullName);
                         string _srcLik = link.TargetPath.Replace("\\", "");
 
-                        if(_srcLik == bcLocation || (ProdId != string.Empty && _srcLik.Contains(ProdId)))
+                        if(string.Equals(_srcLik, bcLocation, StringComparison.OrdinalIgnoreCase) || (ProdId != string.Empty && _srcLik.IndexOf(ProdId, StringComparison.OrdinalIgnoreCase) >= 0))
                         {
                             fi.Delete();
                             msg += " - Deleted " + fi.Name + "\r\n";

@@ -30,11 +30,13 @@ namespace BCTMUninstaller.BeyondCharts
                 startInfo.UseShellExecute = false;
                 startInfo.RedirectStandardOutput = true;
                 startInfo.CreateNoWindow = true;
-                Process found = Process.Start(startInfo);
-                string output = found.StandardOutput.ReadToEnd();
-                found.WaitForExit();
-
-                msg += " - sc " + arguments + " exited with code " + found.ExitCode + "\r\n";
+                string output;
+                using(Process found = Process.Start(startInfo))
+                {
+                    output = found.StandardOutput.ReadToEnd();
+                    found.WaitForExit();
+                    msg += " - sc " + arguments + " exited with code " + found.ExitCode + "\r\n";
+                }
                 foreach(string line in output.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     msg += " - " + line.Trim() + "\r\n";

@@ -24,6 +24,7 @@ namespace BCTMUninstaller.Helpers
             String operatingSystem = "";
 
             // Pre-NT platforms are told apart by minor version: 0, 10 and 90 map to 95, 98 and Me.
+            // 98 Second Edition is build 2222, held in the build number's low word on these platforms.
             if(os.Platform == PlatformID.Win32Windows)
             {
                 //This is a pre-NT version of Windows
@@ -33,7 +34,7 @@ namespace BCTMUninstaller.Helpers
                     operatingSystem = "95";
                     break;
                     case 10:
-                    if(vs.Revision.ToString() == "2222A")
+                    if((vs.Build & 0xFFFF) == 2222)
                         operatingSystem = "98SE";
                     else
                         operatingSystem = "98";
@@ -100,11 +101,13 @@ namespace BCTMUninstaller.Helpers
 
         /// <summary>
         /// Returns 32 when PROCESSOR_ARCHITECTURE is missing, empty, or starts with x86 in any
-        /// letter case, and 64 for anything else, such as AMD64.
+        /// letter case, and 64 for anything else, such as AMD64. A 32-bit process on 64-bit
+        /// Windows sees x86 there, so PROCESSOR_ARCHITEW6432, which only such a process has, is
+        /// read first.
         /// </summary>
         private static int getOSArchitecture()
         {
-            string pa = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
+            string pa = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432") ?? Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
             return ((String.IsNullOrEmpty(pa) || String.Compare(pa, 0, "x86", 0, 3, true) == 0)) ? 32 : 64;
         }
     }

@@ -24,6 +24,7 @@ namespace BCTMUninstaller.Helpers
                 RegistryKey beyondChartsKey = currUser.OpenSubKey("BeyondCharts");
                 object iPath = beyondChartsKey.GetValue("InstallPath");
                 object instPath = beyondChartsKey.GetValue("InstallationPath");
+                beyondChartsKey.Close();
                 if (iPath == null && instPath == null)
                 {
                     return false;
@@ -53,6 +54,7 @@ namespace BCTMUninstaller.Helpers
                 RegistryKey beyondChartsKey = currUser.OpenSubKey("BeyondCharts");
                 object iPath = beyondChartsKey.GetValue("InstallPath");
                 object instPath = beyondChartsKey.GetValue("InstallationPath");
+                beyondChartsKey.Close();
                 if (iPath == null && instPath == null)
                 {
                     return string.Empty;
@@ -84,6 +86,7 @@ namespace BCTMUninstaller.Helpers
                 RegistryKey tmKey = currUser.OpenSubKey("GPS");
                 object iPath = tmKey.GetValue("InstallPath");
                 object instPath = tmKey.GetValue("InstallationPath");
+                tmKey.Close();
                 if (iPath == null && instPath == null)
                 {
                     return string.Empty;

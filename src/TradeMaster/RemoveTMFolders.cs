@@ -49,8 +49,10 @@ namespace BCTMUninstaller.TradeMaster
                         // before the folder deletion below begins.
                         ProcessStartInfo startInfo = new ProcessStartInfo("regsvr32.exe", "\"" + _ocxPath + "\" /u /silent");
                         startInfo.UseShellExecute = false;
-                        Process found = Process.Start(startInfo);
-                        found.WaitForExit();
+                        using(Process found = Process.Start(startInfo))
+                        {
+                            found.WaitForExit();
+                        }
                         // This message depends only on regsvr32 starting and exiting; its exit
                         // code is not read.
                         msg += " - Successfully unregistered StockChartX.ocx\r\n";

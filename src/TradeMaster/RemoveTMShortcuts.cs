@@ -47,9 +47,9 @@ namespace BCTMUninstaller.TradeMaster
 
                     _srcLik = _srcLik.Replace("\\", "");
 
-                    // String == is an ordinal, case-sensitive comparison, so a target stored with
-                    // different letter case does not match.
-                    if(TMLocation == _srcLik)
+                    // Windows paths ignore letter case, so a target stored with different letter
+                    // case, such as a lowercase drive letter, still matches.
+                    if(string.Equals(TMLocation, _srcLik, StringComparison.OrdinalIgnoreCase))
                     {
                         //then delete it
 
@@ -85,7 +85,7 @@ namespace BCTMUninstaller.TradeMaster
 
                         _srcLik = _srcLik.Replace("\\", "");
 
-                        if(TMLocation == _srcLik)
+                        if(string.Equals(TMLocation, _srcLik, StringComparison.OrdinalIgnoreCase))
                         {
                             //then delete it
 
@@ -124,7 +124,7 @@ namespace BCTMUninstaller.TradeMaster
 
                         _srcLik = _srcLik.Replace("\\", "");
 
-                        if(TMLocation == _srcLik)
+                        if(string.Equals(TMLocation, _srcLik, StringComparison.OrdinalIgnoreCase))
                         {
                             //then delete it
 
@@ -170,7 +170,7 @@ namespace BCTMUninstaller.TradeMaster
 
                     _srcLik = _srcLik.Replace("\\", "");
 
-                    if(TMLocation == _srcLik)
+                    if(string.Equals(TMLocation, _srcLik, StringComparison.OrdinalIgnoreCase))
                     {
                         //then delete it
 

@@ -38,35 +38,38 @@ namespace BCTMUninstaller.TradeMaster
                 string fileName = System.IO.Path.GetFileName(TMLocation);
 
                 Shell32.Folder folder = shell.NameSpace(path);
-                // Returning here also skips the common Start Menu deletion below.
+                // A folder that is gone skips only the unpinning; the common Start Menu deletion
+                // below still runs.
                 if(folder == null)
                 {
                     msg += "Cant unpin " + AppName + "\r\n";
-                    return msg;
                 }
-                // ParseName gives null when the executable is missing, so Verbs() then throws and
-                // the catch logs the failure; the Start Menu deletion still runs afterwards.
-                Shell32.FolderItem folderItem = folder.ParseName(fileName);
-                Shell32.FolderItemVerbs verbs = folderItem.Verbs();
-
-                foreach(Shell32.FolderItemVerb verb in verbs)
+                else
                 {
-                    // Verb names are compared after dropping the & accelerator markers and
-                    // lowercasing, so "Unpin from tas&kbar" becomes "unpin from taskbar"; only
-                    // these two display texts trigger an unpin.
-                    string verbName = verb.Name.Replace("&", string.Empty).ToLower();
+                    // ParseName gives null when the executable is missing, so Verbs() then throws and
+                    // the catch logs the failure; the Start Menu deletion still runs afterwards.
+                    Shell32.FolderItem folderItem = folder.ParseName(fileName);
+                    Shell32.FolderItemVerbs verbs = folderItem.Verbs();
 
-                    if(verbName.Equals("unpin from start menu"))
+                    foreach(Shell32.FolderItemVerb verb in verbs)
                     {
-                        msg += " - Unpinned " + ExeName + " from the Start Menu\r\n";
-                        verb.DoIt();
-                    }
+                        // Verb names are compared after dropping the & accelerator markers and
+                        // lowercasing, so "Unpin from tas&kbar" becomes "unpin from taskbar"; only
+                        // these two display texts trigger an unpin.
+                        string verbName = verb.Name.Replace("&", string.Empty).ToLower();
+
+                        if(verbName.Equals("unpin from start menu"))
+                        {
+                            msg += " - Unpinned " + ExeName + " from the Start Menu\r\n";
+                            verb.DoIt();
+                        }
 
 
-                    if(verbName.Equals("unpin from taskbar"))
-                    {
-                        msg += " - Unpinned " + ExeName + " from the Taskbar\r\n";
-                        verb.DoIt();
+                        if(verbName.Equals("unpin from taskbar"))
+                        {
+                            msg += " - Unpinned " + ExeName + " from the Taskbar\r\n";
+                            verb.DoIt();
+                        }
                     }
                 }
                 shell = null;
