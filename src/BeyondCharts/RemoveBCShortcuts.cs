@@ -49,9 +49,9 @@ namespace BCTMUninstaller.BeyondCharts
                     {
                         var shell = new WshShell();
                         IWshShortcut link = (IWshShortcut)shell.CreateShortcut(fi.FullName);
-                        string _srcLik = link.TargetPath.Replace("\\", "");
+                        string _linkTarget = link.TargetPath.Replace("\\", "");
 
-                        if(string.Equals(_srcLik, bcLocation, StringComparison.OrdinalIgnoreCase) || (ProdId != string.Empty && _srcLik.IndexOf(ProdId, StringComparison.OrdinalIgnoreCase) >= 0))
+                        if(string.Equals(_linkTarget, bcLocation, StringComparison.OrdinalIgnoreCase) || (ProdId != string.Empty && _linkTarget.IndexOf(ProdId, StringComparison.OrdinalIgnoreCase) >= 0))
                         {
                             fi.Delete();
                             msg += " - Deleted " + fi.Name + "\r\n";

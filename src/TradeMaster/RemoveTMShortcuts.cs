@@ -43,13 +43,13 @@ namespace BCTMUninstaller.TradeMaster
                     // written because Save is never called; this is how its target is read.
                     IWshShortcut link = (IWshShortcut)shell.CreateShortcut(Path.Combine(fi.DirectoryName, fi.Name));
 
-                    string _srcLik = link.TargetPath;
+                    string _linkTarget = link.TargetPath;
 
-                    _srcLik = _srcLik.Replace("\\", "");
+                    _linkTarget = _linkTarget.Replace("\\", "");
 
                     // Windows paths ignore letter case, so a target stored with different letter
                     // case, such as a lowercase drive letter, still matches.
-                    if(string.Equals(TMLocation, _srcLik, StringComparison.OrdinalIgnoreCase))
+                    if(string.Equals(TMLocation, _linkTarget, StringComparison.OrdinalIgnoreCase))
                     {
                         //then delete it
 
@@ -81,11 +81,11 @@ namespace BCTMUninstaller.TradeMaster
                         var shell = new WshShell();
                         IWshShortcut link = (IWshShortcut)shell.CreateShortcut(Path.Combine(fi.DirectoryName, fi.Name));
 
-                        string _srcLik = link.TargetPath;
+                        string _linkTarget = link.TargetPath;
 
-                        _srcLik = _srcLik.Replace("\\", "");
+                        _linkTarget = _linkTarget.Replace("\\", "");
 
-                        if(string.Equals(TMLocation, _srcLik, StringComparison.OrdinalIgnoreCase))
+                        if(string.Equals(TMLocation, _linkTarget, StringComparison.OrdinalIgnoreCase))
                         {
                             //then delete it
 
@@ -120,11 +120,11 @@ namespace BCTMUninstaller.TradeMaster
                         var shell = new WshShell();
                         IWshShortcut link = (IWshShortcut)shell.CreateShortcut(Path.Combine(fi.DirectoryName, fi.Name));
 
-                        string _srcLik = link.TargetPath;
+                        string _linkTarget = link.TargetPath;
 
-                        _srcLik = _srcLik.Replace("\\", "");
+                        _linkTarget = _linkTarget.Replace("\\", "");
 
-                        if(string.Equals(TMLocation, _srcLik, StringComparison.OrdinalIgnoreCase))
+                        if(string.Equals(TMLocation, _linkTarget, StringComparison.OrdinalIgnoreCase))
                         {
                             //then delete it
 
@@ -166,11 +166,11 @@ namespace BCTMUninstaller.TradeMaster
                     var shell = new WshShell();
                     IWshShortcut link = (IWshShortcut)shell.CreateShortcut(Path.Combine(fi.DirectoryName, fi.Name));
 
-                    string _srcLik = link.TargetPath;
+                    string _linkTarget = link.TargetPath;
 
-                    _srcLik = _srcLik.Replace("\\", "");
+                    _linkTarget = _linkTarget.Replace("\\", "");
 
-                    if(string.Equals(TMLocation, _srcLik, StringComparison.OrdinalIgnoreCase))
+                    if(string.Equals(TMLocation, _linkTarget, StringComparison.OrdinalIgnoreCase))
                     {
                         //then delete it
 
