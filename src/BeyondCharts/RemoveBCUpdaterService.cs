@@ -31,11 +31,11 @@ namespace BCTMUninstaller.BeyondCharts
                 startInfo.RedirectStandardOutput = true;
                 startInfo.CreateNoWindow = true;
                 string output;
-                using(Process found = Process.Start(startInfo))
+                using(Process process = Process.Start(startInfo))
                 {
-                    output = found.StandardOutput.ReadToEnd();
-                    found.WaitForExit();
-                    msg += " - sc " + arguments + " exited with code " + found.ExitCode + "\r\n";
+                    output = process.StandardOutput.ReadToEnd();
+                    process.WaitForExit();
+                    msg += " - sc " + arguments + " exited with code " + process.ExitCode + "\r\n";
                 }
                 foreach(string line in output.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
                 {

@@ -49,9 +49,9 @@ namespace BCTMUninstaller.TradeMaster
                         // before the folder deletion below begins.
                         ProcessStartInfo startInfo = new ProcessStartInfo("regsvr32.exe", "\"" + _ocxPath + "\" /u /silent");
                         startInfo.UseShellExecute = false;
-                        using(Process found = Process.Start(startInfo))
+                        using(Process process = Process.Start(startInfo))
                         {
-                            found.WaitForExit();
+                            process.WaitForExit();
                         }
                         // This message depends only on regsvr32 starting and exiting; its exit
                         // code is not read.
