@@ -19,9 +19,7 @@ namespace BCTMUninstaller.Helpers
         {
             try
             {
-                RegistryKey currUser = Registry.CurrentUser;
-
-                RegistryKey beyondChartsKey = currUser.OpenSubKey("BeyondCharts");
+                RegistryKey beyondChartsKey = Registry.CurrentUser.OpenSubKey("BeyondCharts");
                 object iPath = beyondChartsKey.GetValue("InstallPath");
                 object instPath = beyondChartsKey.GetValue("InstallationPath");
                 beyondChartsKey.Close();
@@ -49,9 +47,7 @@ namespace BCTMUninstaller.Helpers
         {
             try
             {
-                RegistryKey currUser = Registry.CurrentUser;
-
-                RegistryKey beyondChartsKey = currUser.OpenSubKey("BeyondCharts");
+                RegistryKey beyondChartsKey = Registry.CurrentUser.OpenSubKey("BeyondCharts");
                 object iPath = beyondChartsKey.GetValue("InstallPath");
                 object instPath = beyondChartsKey.GetValue("InstallationPath");
                 beyondChartsKey.Close();
@@ -81,9 +77,7 @@ namespace BCTMUninstaller.Helpers
         {
             try
             {
-                RegistryKey currUser = Registry.CurrentUser;
-
-                RegistryKey tmKey = currUser.OpenSubKey("GPS");
+                RegistryKey tmKey = Registry.CurrentUser.OpenSubKey("GPS");
                 object iPath = tmKey.GetValue("InstallPath");
                 object instPath = tmKey.GetValue("InstallationPath");
                 tmKey.Close();
