@@ -170,10 +170,10 @@ namespace BCTMUninstaller.Helpers
         {
             string value = string.Empty;
 
-            string UNINSTALL_REGKEY = @"Software\Microsoft\Installer\Products";
+            string PRODUCTS_REGKEY = @"Software\Microsoft\Installer\Products";
             try
             {
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(UNINSTALL_REGKEY, true))
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PRODUCTS_REGKEY, true))
                 {
                     foreach (string skName in key.GetSubKeyNames())
                     {
