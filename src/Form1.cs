@@ -35,8 +35,7 @@ namespace BCTMUninstaller
         {
             if(SystemHelper.IsAdmin())
             {
-                bool DoesInstalationPathExists = RegistryKeys.InstallationPathExists();
-                if(DoesInstalationPathExists)
+                if(RegistryKeys.InstallationPathExists())
                 {
                 }
                 else
