@@ -21,10 +21,10 @@ namespace BCTMUninstaller.TradeMaster
         }
 
         /// <summary>
-        /// Unpins the executable at TMLocation and deletes the common Start Menu folder, as
+        /// Unpins the executable at ExePath and deletes the common Start Menu folder, as
         /// described above; the BeyondCharts taskbar step uses it for BeyondCharts.exe.
         /// </summary>
-        internal static string Unpin(string TMLocation, string Product, string AppName, string ExeName)
+        internal static string Unpin(string ExePath, string Product, string AppName, string ExeName)
         {
             string msg = string.Empty;
 
@@ -34,8 +34,8 @@ namespace BCTMUninstaller.TradeMaster
             {
                 Shell32.Shell shell = new Shell32.Shell();
 
-                string path = System.IO.Path.GetDirectoryName(TMLocation);
-                string fileName = System.IO.Path.GetFileName(TMLocation);
+                string path = System.IO.Path.GetDirectoryName(ExePath);
+                string fileName = System.IO.Path.GetFileName(ExePath);
 
                 Shell32.Folder folder = shell.NameSpace(path);
                 // A folder that is gone skips only the unpinning; the common Start Menu deletion
