@@ -132,7 +132,7 @@ namespace BCTMUninstaller.Helpers
                     }
                 }
             }
-            catch(Exception ex) { }
+            catch { }
 
 
             //for x64 system
@@ -154,7 +154,7 @@ namespace BCTMUninstaller.Helpers
                     }
                 }
             }
-            catch(Exception ex) { }
+            catch { }
 
 
 
@@ -189,7 +189,7 @@ namespace BCTMUninstaller.Helpers
                     }
                 }
             }
-            catch(Exception ex) { }
+            catch { }
 
             return value;
 

@@ -58,7 +58,7 @@ namespace BCTMUninstaller.TradeMaster
                         msg += " - Successfully unregistered StockChartX.ocx\r\n";
                     }
                 }
-                catch(Exception ex)
+                catch
                 {
                     msg += " - Failed to unregister StockChartX.ocx\r\n";
                 }
